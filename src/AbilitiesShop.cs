@@ -1,0 +1,211 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+[Serializable]
+public class BuyableAbility
+{
+	public Ability ability;
+
+	public GameObject container;
+
+	public int price;
+
+	public bool bought;
+
+	public Text priceText;
+}
+
+public class AbilitiesShop : MonoBehaviour
+{
+	/// <summary>
+	/// Found on first access, so it stays null until an AbilitiesShop exists in the scene.
+	/// </summary>
+	private static AbilitiesShop instance;
+
+	public bool baseUpgrade;
+
+	public bool perSkinAbilityUpgrade = false;
+
+	public BuyableAbility[] buyableAbilities;
+
+	public UpgradableAbility[] upgradableAbilities;
+
+	public StatAbility[] stats;
+
+	private SkinsShop.Skin skin;
+
+	private int selectedSkin;
+
+	public static AbilitiesShop Instance
+	{
+		get
+		{
+			if (AbilitiesShop.instance == null)
+			{
+				AbilitiesShop.instance = UnityEngine.Object.FindObjectOfType<AbilitiesShop>();
+			}
+			return AbilitiesShop.instance;
+		}
+	}
+
+	private void Awake()
+	{
+		this.Initialize();
+	}
+
+	private void Initialize()
+	{
+		// Rebuilt on every enable so entries gain their ability from the Player.
+		this.upgradableAbilities = base.GetComponentsInChildren<UpgradableAbility>(true);
+		UpgradableAbility[] array = this.upgradableAbilities;
+		for (int i = 0; i < array.Length; i++)
+		{
+			UpgradableAbility upgradableAbility = array[i];
+			upgradableAbility.Awake();
+		}
+	}
+
+	private void OnEnable()
+	{
+		this.Initialize();
+		SkinsShop instance = SkinsShop.Instance;
+		this.selectedSkin = instance.selectedSkin;
+		this.skin = instance.skins[this.selectedSkin];
+		this.LoadPlayerPrefs();
+		this.UpdateScreen();
+	}
+
+	public void Start()
+	{
+		this.OnEnable();
+		this.LoadPlayerPrefs();
+		this.UpdateScreen();
+	}
+
+	private string AbilityName(Ability ability, int skin)
+	{
+		// Keys are per ability type and selected skin, so each skin keeps its own upgrades and
+		// purchases.
+		string result = "Ability_" + ability.GetType().FullName + "_skin" + this.selectedSkin;
+		return result;
+	}
+
+	private void LoadPlayerPrefs()
+	{
+		// With baseUpgrade levels are stored relative to the skin's minValue, e.g. saved 2 with
+		// minValue 3 loads as level 5.
+		int deltaLevel = (!this.baseUpgrade) ? 0 : this.skin.minValue;
+		UpgradableAbility[] array = this.upgradableAbilities;
+		for (int i = 0; i < array.Length; i++)
+		{
+			UpgradableAbility upgradableAbility = array[i];
+			if (upgradableAbility.ability == null)
+			{
+				upgradableAbility.Awake();
+			}
+			// A missing key reads as 0, so new skins start at the base level.
+			int @int = PlayerPrefs.GetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level");
+			upgradableAbility.ability.level = @int + deltaLevel;
+			upgradableAbility.ability.UpdateLevel();
+		}
+		BuyableAbility[] array2 = this.buyableAbilities;
+		for (int j = 0; j < array2.Length; j++)
+		{
+			BuyableAbility buyableAbility = array2[j];
+			buyableAbility.bought = (PlayerPrefs.GetInt(this.AbilityName(buyableAbility.ability, this.selectedSkin) + "_bought") != 0);
+			if (!buyableAbility.bought)
+			{
+				// Unbought abilities stay deactivated with the shop as the key.
+				buyableAbility.ability.AddDeactivator(this);
+			}
+		}
+	}
+
+	private void SavePlayerPrefs()
+	{
+		int num = (!this.baseUpgrade) ? 0 : this.skin.minValue;
+		UpgradableAbility[] array = this.upgradableAbilities;
+		for (int i = 0; i < array.Length; i++)
+		{
+			UpgradableAbility upgradableAbility = array[i];
+			// Subtracts the same offset LoadPlayerPrefs adds, so a round trip keeps the level.
+			PlayerPrefs.SetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level", upgradableAbility.ability.level - num);
+		}
+		BuyableAbility[] array2 = this.buyableAbilities;
+		for (int j = 0; j < array2.Length; j++)
+		{
+			BuyableAbility buyableAbility = array2[j];
+			PlayerPrefs.SetInt(this.AbilityName(buyableAbility.ability, this.selectedSkin) + "_bought", (!buyableAbility.bought) ? 0 : 1);
+		}
+	}
+
+	public void Upgrade(int index)
+	{
+		UpgradableAbility upgradableAbility = this.upgradableAbilities[index];
+		Ability ability = upgradableAbility.ability;
+		// The skin's maxValue caps the level even when baseUpgrade is off.
+		if (ability.level < this.skin.maxValue)
+		{
+			int level = ability.level;
+			// The current level indexes the price, so levelsPrices needs an entry for every level
+			// below the cap.
+			if (LANRIDOR.GameManager.Instance.Buy(upgradableAbility.levelsPrices[level]))
+			{
+				ability.level++;
+				ability.UpdateLevel();
+				StatAbility statAbility = ability as StatAbility;
+				if (statAbility != null)
+				{
+					// A stat ability is refilled to its new maximum after an upgrade.
+					statAbility.UpdateToMaxValue();
+				}
+				this.SavePlayerPrefs();
+				GBNHZshow.Instance.Show("upgrade");
+				LANRIDORFlurry.Instance.pSetEventStr(string.Concat(new object[]
+				{
+					"Upgraded ",
+					ability.GetType().FullName,
+					" ability to ",
+					ability.level,
+					" level"
+				}));
+			}
+			else
+			{
+				LANRIDORFlurry.Instance.pSetEventStr("Tried to upgrade " + ability.GetType().FullName + " ability");
+			}
+		}
+		this.UpdateScreen();
+	}
+
+	private void Update()
+	{
+		this.UpdateScreen();
+	}
+
+	private void UpdateScreen()
+	{
+		UpgradableAbility[] array = this.upgradableAbilities;
+		for (int i = 0; i < array.Length; i++)
+		{
+			UpgradableAbility upgradableAbility = array[i];
+			Ability ability = upgradableAbility.ability;
+			upgradableAbility.bar.Fill = ability.level;
+			// The cap shown is the price-list length without baseUpgrade and the skin maximum with
+			// it; the buy button hides at that cap.
+			upgradableAbility.bar.MaxValue = ((!this.baseUpgrade) ? upgradableAbility.levelsPrices.Length : this.skin.maxValue);
+			if (ability.level >= ((!this.baseUpgrade) ? upgradableAbility.levelsPrices.Length : this.skin.maxValue))
+			{
+				upgradableAbility.buyButton.SetActive(false);
+				upgradableAbility.priceText.gameObject.SetActive(false);
+			}
+			else
+			{
+				upgradableAbility.buyButton.SetActive(true);
+				upgradableAbility.priceText.gameObject.SetActive(true);
+				upgradableAbility.priceText.text = upgradableAbility.levelsPrices[ability.level].ToString();
+			}
+		}
+	}
+}

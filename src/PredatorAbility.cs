@@ -1,0 +1,90 @@
+using UnityEngine;
+
+/// <summary>
+/// Watches opposing-side animals in the trigger and, once their health reaches zero, tags them as
+/// food and hands them to eating and grabbing.
+/// </summary>
+public class PredatorAbility : PassiveAbility
+{
+	public PlayerTriggerCollider triggerCollider;
+
+	private EatAbility eatAbility;
+
+	private GrabAbility grabAbility;
+
+	public bool playerCanMoveAnimals;
+
+	private System.Collections.Generic.List<Health> itemsToCheck;
+
+	protected override void Start()
+	{
+		base.Start();
+		this.eatAbility = this.animal.GetAbility<EatAbility>();
+		this.grabAbility = this.GetAbility<GrabAbility>();
+		this.triggerCollider.itemCheckers.Add(this);
+		this.itemsToCheck = new System.Collections.Generic.List<Health>();
+	}
+
+	public override void Act()
+	{
+		base.Act();
+		// Living targets are polled here because they may die after entering the trigger.
+		foreach (Health current in this.itemsToCheck)
+		{
+			if (current != null)
+			{
+				if (current.Value == 0f)
+				{
+					Animal animal = current.animal;
+					animal.tag = "food";
+					this.eatAbility.food = Food.Check(animal.gameObject);
+					this.eatAbility.CheckItem(animal.gameObject);
+					if (this.grabAbility != null)
+					{
+						this.grabAbility.CheckItem(animal.gameObject);
+					}
+				}
+			}
+			else
+			{
+				// Removing inside foreach would invalidate the enumerator, so the loop stops at
+				// once; remaining entries are checked on a later Act.
+				this.itemsToCheck.Remove(current);
+				break;
+			}
+		}
+	}
+
+	public override bool CheckItem(GameObject item)
+	{
+		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
+		// Same-side animals are never prey.
+		if (componentInChildren != null && componentInChildren.side != this.animal.side)
+		{
+			Health ability = componentInChildren.GetAbility<Health>();
+			if (ability != null)
+			{
+				if (ability.Value == 0f)
+				{
+					componentInChildren.tag = "food";
+					this.eatAbility.food = Food.Check(item);
+					this.eatAbility.CheckItem(item);
+					return true;
+				}
+				// A living target is remembered so the Act loop can turn it into food when it
+				// dies.
+				this.itemsToCheck.Add(ability);
+			}
+		}
+		return false;
+	}
+
+	public override void UncheckItem(GameObject item)
+	{
+		base.UncheckItem(item);
+		if (this.eatAbility.RemoveActivator(item))
+		{
+			this.eatAbility.food = null;
+		}
+	}
+}
