@@ -1,4 +1,5 @@
 using System;
+using LANRIDOR;
 using UnityEngine;
 
 // 2. Set true IsEating. If food true Update.

@@ -116,11 +116,11 @@ public class HumanAbility : PassiveAbility
         if(itemAnimal != null)
         {
             // Any Animal is accepted. An attack happens only inside the chase window with delay at
-            // or below 0, and only with a blunt weapon, but the cooldown is added either way.
+            // or below 0, and only with a punching weapon, but the cooldown is added either way.
             collidedAnimals.Add(itemAnimal);
             if(lastSeenTime + seenTimeDelay > Time.time && delay <= 0)
             {
-                if(weaponAttack.currentWeapon.type == Weapon.WeaponType.blunt)
+                if(weaponAttack.currentWeapon.type == Weapon.Type.Punch)
                 {
                     attackAbility.Act();
                 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Weapon : MonoBehaviour
+{
+	public Weapon.Type type;
+
+	public enum Type
+	{
+		Punch, Spray
+	}
+}
