@@ -65,6 +65,7 @@ public class Ability : MonoBehaviour
 
 	public virtual void UncheckItem(GameObject item)
 	{
+		this.RemoveActivator(item);
 	}
 
 	public void AddActivator(object key)

@@ -126,7 +126,7 @@ public class AllyAbility : PassiveAbility
 
     public void SetAlly(Animal animal)
     {
-        BotManager.Instance.bots.Remove(animal as Bot);
+        BotManager.Instance.bots.Remove(this.animal as Bot);
 
         // Peaceful wandering stops, and the trigger starts feeding CheckItem only from this point.
         peacefulAbility.AddDeactivator(this);

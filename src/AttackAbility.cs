@@ -29,11 +29,6 @@ public class AttackAbility : ActiveAbility
 		return false;
 	}
 
-	public override void UncheckItem(GameObject item)
-	{
-		base.RemoveActivator(item);
-	}
-
 	public override void Act()
 	{
 		base.Act();

@@ -109,6 +109,7 @@ public class ChildAbility : PassiveAbility
         triggerCollider.itemCheckers.Remove(this);
         allyAbility.RemoveDeactivator(this);
         AddDeactivator(this);
+        grown = true;
 
         moveAbility.speedMultiplyer = 1;
         animal.transform.localScale = Vector3.one * 0.75f;
@@ -123,6 +124,10 @@ public class ChildAbility : PassiveAbility
 
     private void Update() 
     {
+        if(grown)
+        {
+            return;
+        }
         // The bar drains from 1 to 0 over 90 seconds. For example, 45 seconds after birth it reads
         // 0.5.
         parent.childsTimerBar.FillAmount = 1 - (Time.time - childsBirthTime)/90;

@@ -36,11 +36,6 @@ public class GetAllysAbility : ActiveAbility
 		return false;
 	}
 
-	public override void UncheckItem(GameObject item)
-	{
-		base.RemoveActivator(item);
-	}
-
 	public override void Act()
 	{
 		base.Act();

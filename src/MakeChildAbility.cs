@@ -36,11 +36,6 @@ public class MakeChildAbility : ActiveAbility
 		return false;
 	}
 
-	public override void UncheckItem(GameObject item)
-	{
-		base.RemoveActivator(item);
-	}
-
 	public override void Act()
 	{
 		base.Act();
@@ -63,7 +58,7 @@ public class MakeChildAbility : ActiveAbility
 	{
 		foreach (ChildAbility child in this.children)
 		{
-			if (child != null)
+			if (child != null && !child.grown)
 			{
 				child.GetAbility<Health>().ApplyDamage(9999f, false);
 			}
