@@ -18,10 +18,15 @@ public class AttackAbility : ActiveAbility
 		this.triggerCollider.itemCheckers.Add(this);
 	}
 
+	private Animal Enemy(GameObject item)
+	{
+		Animal animal = (item != null) ? item.GetComponent<Animal>() : null;
+		return (animal != null && animal.side != this.animal.side) ? animal : null;
+	}
+
 	public override bool CheckItem(GameObject item)
 	{
-		Animal enemy = item.GetComponent<Animal>();
-		if (enemy != null && enemy.side != this.animal.side)
+		if (this.Enemy(item) != null)
 		{
 			base.AddActivator(item);
 			return true;
@@ -35,8 +40,8 @@ public class AttackAbility : ActiveAbility
 		this.animal.animator.SetTrigger("attack");
 		foreach (GameObject item in this.triggerCollider.collidedObjects)
 		{
-			Animal enemy = (item != null) ? item.GetComponent<Animal>() : null;
-			Health health = (enemy != null && enemy.side != this.animal.side) ? enemy.GetAbility<Health>() : null;
+			Animal enemy = this.Enemy(item);
+			Health health = (enemy != null) ? enemy.GetAbility<Health>() : null;
 			if (health != null)
 			{
 				health.ApplyDamage(this.damage, true);
