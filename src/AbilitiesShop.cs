@@ -63,6 +63,7 @@ public class AbilitiesShop : MonoBehaviour
 		{
 			UpgradableAbility upgradableAbility = array[i];
 			upgradableAbility.Awake();
+			upgradableAbility.bar.Initialize();
 		}
 	}
 

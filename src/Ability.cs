@@ -97,6 +97,7 @@ public class Ability : MonoBehaviour
 	protected virtual void UpdateState()
 	{
 		this.active = this.deactivators.Count == 0;
+		base.enabled = this.active;
 	}
 
 	public T GetAbility<T>() where T : Ability

@@ -124,10 +124,6 @@ public class ChildAbility : PassiveAbility
 
     private void Update() 
     {
-        if(grown)
-        {
-            return;
-        }
         // The bar drains from 1 to 0 over 90 seconds. For example, 45 seconds after birth it reads
         // 0.5.
         parent.childsTimerBar.FillAmount = 1 - (Time.time - childsBirthTime)/90;

@@ -19,6 +19,7 @@ public class Food : MonoBehaviour
 		if (this.eaten >= this.size)
 		{
 			eater.Ate(this.size);
+			eater.trigger.Release(base.gameObject);
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
 		return bite;

@@ -23,7 +23,7 @@ public class GetAllysAbility : ActiveAbility
 	{
 		Animal animal = (item != null) ? item.GetComponent<Animal>() : null;
 		AllyAbility ally = (animal != null) ? animal.GetAbility<AllyAbility>() : null;
-		return (ally != null && !ally.isAlly) ? ally : null;
+		return (ally != null && !ally.isAlly && ally.active) ? ally : null;
 	}
 
 	public override bool CheckItem(GameObject item)

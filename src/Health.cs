@@ -146,6 +146,7 @@ public class Health : StatAbility
 			if (ability2 != null)
 			{
 				ability2.parent.childsCount--;
+				ability2.parent.RemoveDeactivator(ability2);
 				// The reduced counts are stored at once so they persist even if the run ends.
 				PlayerPrefs.SetInt("childsCount", ability2.parent.childsCount);
 			}
@@ -172,6 +173,8 @@ public class Health : StatAbility
 			UIController.Instance.damageFader.color = fadeColor;
 			yield return 0;
 		}
+		fadeColor.a = 0f;
+		UIController.Instance.damageFader.color = fadeColor;
 		yield break;
 	}
 }

@@ -7,9 +7,16 @@ using UnityEngine;
 /// </summary>
 public class PassiveAbility : Ability
 {
+	private Coroutine actLoop;
+
 	private void OnEnable()
 	{
-		base.StartCoroutine(this.ActLoop());
+		this.actLoop = base.StartCoroutine(this.ActLoop());
+	}
+
+	private void OnDisable()
+	{
+		base.StopCoroutine(this.actLoop);
 	}
 
 	private IEnumerator ActLoop()

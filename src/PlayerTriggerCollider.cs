@@ -32,11 +32,16 @@ public class PlayerTriggerCollider : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		if (this.collidedObjects.Remove(other.gameObject))
+		this.Release(other.gameObject);
+	}
+
+	public void Release(GameObject item)
+	{
+		if (this.collidedObjects.Remove(item))
 		{
 			foreach (Ability checker in this.itemCheckers)
 			{
-				checker.UncheckItem(other.gameObject);
+				checker.UncheckItem(item);
 			}
 		}
 	}

@@ -18,6 +18,8 @@ public class AbilityTests : SceneTest
 		Assert.Equal(70f, health.Value);
 		Assert.Equal(1f, this.scene.ui.damageFader.color.a);
 		Assert.True(this.player.audioSource.isPlaying);
+		Run(0.5f);
+		Assert.Equal(0f, this.scene.ui.damageFader.color.a);
 		Assert.True(health.ApplyDamage(70f, true));
 		Assert.False(health.ApplyDamage(10f, true));
 		Assert.All(this.player.abilities, a => Assert.False(a.active));
@@ -34,6 +36,8 @@ public class AbilityTests : SceneTest
 		Assert.Equal(100f, Get<Endurance>().Value);
 		Assert.True(Get<MoveAbility>().active);
 		Assert.True(Get<EatAbility>().active);
+		Run(1f, 0.1f);
+		Assert.Equal(99.5f, Get<Satiety>().Value, 0.001f);
 	}
 
 	[Fact]
@@ -72,6 +76,9 @@ public class AbilityTests : SceneTest
 		Assert.False(eat.isEating);
 		Assert.False(eat.button.gameObject.activeSelf);
 		Assert.Equal(eaten, this.scene.food.progress);
+		Food second = ExampleScene.Box("Food", this.scene.root.transform, new Vector3(0.1f, 0f, 0.4f), new Vector3(0.2f, 0.2f, 0.2f), "food").gameObject.AddComponent<Food>();
+		second.size = 0.6f;
+		Run(0.1f);
 		this.scene.food.transform.position = new Vector3(0f, 0f, 0.4f);
 		Run(0.1f);
 		eat.button.onClick.Invoke();
@@ -79,6 +86,12 @@ public class AbilityTests : SceneTest
 		Assert.True(this.scene.food == null);
 		Assert.Equal(100f, health.Value);
 		Assert.Equal(10, this.scene.gameManager.Money);
+		Assert.Same(second, eat.food);
+		Assert.True(eat.button.gameObject.activeSelf);
+		eat.button.onClick.Invoke();
+		Run(0.5f);
+		Assert.Equal(20, this.scene.gameManager.Money);
+		Assert.False(eat.button.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -75,7 +75,11 @@ public class CreatureTests : SceneTest
 		Assert.True(agressive.activated);
 		Assert.False(peaceful.active);
 		Assert.False(bot.GetAbility<NeutralAbility>().active);
-		Assert.Same(this.player.transform, bot.GetAbility<PathFindAbility>().target);
+		for (int i = 0; i < 60; i++)
+		{
+			Run(1f / 60f);
+			Assert.Same(this.player.transform, bot.GetAbility<PathFindAbility>().target);
+		}
 		Assert.True(Get<Health>().Value < 100f);
 	}
 
@@ -171,6 +175,7 @@ public class CreatureTests : SceneTest
 		Bot a = Spawn(this.scene.prefabs.allys[0], 0.2f, 0.2f), b = Spawn(this.scene.prefabs.allys[0], -0.2f, 0.2f);
 		AllyAbility allyA = a.GetAbility<AllyAbility>(), allyB = b.GetAbility<AllyAbility>();
 		a.side = Animal.Side.Neutral;
+		Spawn(this.scene.prefabs.allys[0], 0f, 0.3f).GetAbility<Health>().ApplyDamage(999f, false);
 		Run(0.1f);
 		Assert.True(get.button.gameObject.activeSelf);
 		get.button.onClick.Invoke();
@@ -191,8 +196,15 @@ public class CreatureTests : SceneTest
 		enemy.GetAbility<Health>().ApplyDamage(1f, false);
 		Run(0.3f);
 		Assert.Same(enemy.transform, a.GetAbility<PathFindAbility>().target);
+		b.GetAbility<Health>().ApplyDamage(1f, false);
 		Run(5f);
 		Assert.Equal(0f, enemy.GetAbility<Health>().Value);
+		for (int i = 0; i < 600; i++)
+		{
+			Run(1f / 60f);
+			Assert.Same(this.player.transform, b.GetAbility<PathFindAbility>().target);
+		}
+		Assert.InRange(Far(b, this.player), 0f, 0.5f);
 		a.GetAbility<Health>().ApplyDamage(999f, false);
 		Assert.Equal(new[] { allyB }, get.allies);
 		Assert.Equal(1, PlayerPrefs.GetInt("alliesCount"));
@@ -237,6 +249,10 @@ public class CreatureTests : SceneTest
 		Assert.Equal(0f, second.Value);
 		Assert.NotEqual(0f, child.GetAbility<Health>().Value);
 		Assert.Equal(0f, make.childsTimerBar.FillAmount);
+		Assert.True(make.button.gameObject.activeSelf);
+		make.button.onClick.Invoke();
+		Run(0.1f);
+		Assert.Equal(100f, this.scene.botManager.bots.Last().GetAbility<Health>().Value);
 	}
 
 	[Fact]

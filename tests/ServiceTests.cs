@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using LANRIDOR;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,11 +27,6 @@ public class ServiceTests : SceneTest
 	{
 		Customize(new Customizable { bought = true }, new Customizable { price = 50 });
 		Transform shops = ExampleScene.Object("Shops", this.scene.root.transform, Vector3.zero).transform;
-		Bar bar = ExampleScene.Add<Bar>("Bar", shops);
-		bar.total = 2;
-		bar.startBarTile = this.scene.Image("Tile", bar.transform);
-		this.scene.Image("On", this.scene.Image("Tile", bar.transform).transform);
-		this.scene.Image("On", bar.startBarTile.transform);
 		this.skins = ExampleScene.Add<SkinsShop>("Skins", shops);
 		this.skins.skins = new[] { new SkinsShop.Skin { name = "Brown", sprite = new Sprite(), maxValue = 2 }, new SkinsShop.Skin { name = "Gold", sprite = new Sprite() } };
 		this.skins.pushSelectedSkinImages = new[] { this.scene.Image("Pushed", null) };
@@ -47,10 +43,18 @@ public class ServiceTests : SceneTest
 		this.row = ExampleScene.Add<UpgradableAbility>("Row", this.abilities.transform);
 		this.row.abilityTypeName = typeof(Satiety).FullName;
 		this.row.levelsPrices = new[] { 10, 20 };
-		this.row.bar = bar;
+		Bar bar = this.row.bar = ExampleScene.Add<Bar>("Bar", this.row.transform);
+		bar.total = 2;
+		bar.startBarTile = this.scene.Image("Tile", bar.transform);
+		this.scene.Image("On", this.scene.Image("Tile", bar.transform).transform);
+		this.scene.Image("On", bar.startBarTile.transform);
 		this.row.buyButton = ExampleScene.Object("Buy", this.row.transform, Vector3.zero);
 		this.row.priceText = ExampleScene.Add<Text>("Price", this.row.transform);
+		TextWriter error = System.Console.Error, log = new StringWriter();
+		System.Console.SetError(log);
 		Play();
+		System.Console.SetError(error);
+		Assert.Empty(log.ToString());
 		this.items = item.transform.parent.GetComponentsInChildren<SkinShopItem>();
 	}
 

@@ -131,6 +131,7 @@ public class ExampleScene
 
 		scene.ui = Add<UIController>("UIController", root);
 		scene.ui.damageFader = scene.Image("DamageFader", null);
+		scene.ui.damageFader.color = Color.clear;
 		scene.ui.fader = scene.Image("Fader", null);
 		scene.ui.fader.color = Color.clear;
 		scene.ui.progressBar = Add<ProgressBar>("ProgressBar", scene.canvas);
