@@ -21,9 +21,9 @@ public class PeacefulAbility : PassiveAbility
     public override void Act() 
     {
         base.Act();
-        // At full health, with chance 1 − standPossibility (50% by default), it stands by
+        // At full health, with chance standPossibility (50% by default), it stands by
         // targeting itself. Otherwise, or when hurt, it heads to a random waypoint.
-        if (UnityEngine.Random.value > standPossibility && health.Value == health.maxValue) 
+        if (UnityEngine.Random.value < standPossibility && health.Value == health.maxValue) 
         { 
             pathFinder.target = animal.transform;
         }

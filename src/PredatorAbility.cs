@@ -82,6 +82,11 @@ public class PredatorAbility : PassiveAbility
 	public override void UncheckItem(GameObject item)
 	{
 		base.UncheckItem(item);
+		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
+		if (componentInChildren != null)
+		{
+			this.itemsToCheck.Remove(componentInChildren.GetAbility<Health>());
+		}
 		if (this.eatAbility.RemoveActivator(item))
 		{
 			this.eatAbility.food = null;

@@ -40,12 +40,12 @@ public class SuperAttackAbility : ActiveAbility
 		{
 			this.endurance.Value -= this.enduranceCost;
 			this.animal.animator.SetTrigger("specialAttack");
-			// A destroyed collider entry ends the whole swing, not just skips that entry.
+			// A destroyed collider entry is skipped.
 			foreach (GameObject current in this.triggerCollider.collidedObjects)
 			{
 				if (current == null)
 				{
-					return;
+					continue;
 				}
 				Animal component = current.GetComponent<Animal>();
 				if (component != null && component.side != this.animal.side)

@@ -94,7 +94,7 @@ public class WallMoveAbility : MoveAbility
 		{
 			LerpRotate(sideWallRayhit);
 		}
-		else if (Physics.SphereCast(sideWallRay, 100f, out sideWallRayhit, 100f, raycastMask)) 
+		else if (Physics.SphereCast(sideWallRay, animalRadius, out sideWallRayhit, 100f, raycastMask)) 
 		{
 			LerpRotate(sideWallRayhit);
 		}

@@ -205,6 +205,10 @@ public class AbilityTests : SceneTest
 		bug.transform.position = new Vector3(5f, 0f, 0f);
 		Run(0.1f);
 		Assert.False(bug.rb.useGravity);
+		ExampleScene.Box("Table", this.scene.root.transform, new Vector3(10f, 0.75f, -3f), new Vector3(2f, 1.5f, 2f), "Untagged");
+		bug.transform.position = new Vector3(10f, 1.5f, -3f);
+		Run(4f);
+		Assert.True(bug.transform.position.y < 1.45f);
 	}
 
 	[Fact]
@@ -215,7 +219,9 @@ public class AbilityTests : SceneTest
 		Collider velosiped = ExampleScene.Box("Velosiped", this.scene.root.transform, new Vector3(3f, 0f, 3f), Vector3.one, "Untagged");
 		velosiped.isTrigger = true;
 		velosiped.gameObject.AddComponent<Velosiped>();
+		Collider crumb = ExampleScene.Box("Crumb", this.scene.root.transform, new Vector3(0f, 0f, 0.2f), new Vector3(0.1f, 0.1f, 0.1f), "Untagged");
 		Play();
+		Object.Destroy(crumb.gameObject);
 		SuperAttackAbility super = Get<SuperAttackAbility>();
 		Endurance endurance = Get<Endurance>();
 		Health health = enemy.GetAbility<Health>();

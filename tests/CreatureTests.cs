@@ -61,7 +61,7 @@ public class CreatureTests : SceneTest
 		Play();
 		Bot bot = Spawn(this.scene.prefabs.bots[0], 0f, 0.5f);
 		PeacefulAbility peaceful = bot.GetAbility<PeacefulAbility>();
-		peaceful.standPossibility = 0f;
+		peaceful.standPossibility = 1f;
 		AgressiveAbility agressive = bot.GetAbility<AgressiveAbility>();
 		Run(0.3f);
 		Assert.False(agressive.activated);
@@ -88,7 +88,7 @@ public class CreatureTests : SceneTest
 	{
 		Play();
 		Bot bot = Spawn(this.scene.prefabs.allys[0], 2f, 0f);
-		bot.GetAbility<PeacefulAbility>().standPossibility = 0f;
+		bot.GetAbility<PeacefulAbility>().standPossibility = 1f;
 		PathFindAbility path = bot.GetAbility<PathFindAbility>();
 		Run(0.5f);
 		Assert.Same(bot.transform, path.target);
@@ -126,9 +126,16 @@ public class CreatureTests : SceneTest
 		grab.button = this.scene.Button("GrabButton");
 		grab.holdPoint = ExampleScene.Object("Jaws", this.player.transform, new Vector3(0f, 0f, 0.2f)).transform;
 		Play();
+		Bot away = Spawn(this.scene.prefabs.bots[0], 0f, 0.5f);
+		Run(0.1f);
+		away.transform.position = new Vector3(5f, 0f, 5f);
+		Run(0.1f);
+		away.GetAbility<Health>().ApplyDamage(999f, false);
+		Run(0.2f);
+		Assert.NotEqual("food", away.tag);
 		Get<AttackAbility>().damage = 100f;
 		Bot prey = Spawn(this.scene.prefabs.bots[0], 0f, 0.5f);
-		prey.GetAbility<PeacefulAbility>().standPossibility = 0f;
+		prey.GetAbility<PeacefulAbility>().standPossibility = 1f;
 		Run(0.2f);
 		Assert.False(grab.button.gameObject.activeSelf);
 		Get<AttackAbility>().button.onClick.Invoke();
@@ -324,12 +331,17 @@ public class CreatureTests : SceneTest
 		Run(4f);
 		Assert.True(ik.solvers.rightHand.IKPositionWeight > 0.1f);
 		Assert.Equal(90f, Get<Health>().Value);
+		Bot bug = ExampleScene.Animal<Bot>(ExampleScene.Object("Bug", this.scene.root.transform, human.transform.position), Animal.Side.Neutral);
+		Run(0.1f);
+		bug.transform.position = new Vector3(9f, 0f, 9f);
+		Run(0.1f);
 		ExampleScene.Box("Wall", this.scene.root.transform, new Vector3(-5f, 0f, 0f), new Vector3(1f, 2f, 20f), "Untagged");
 		this.player.transform.position = new Vector3(-10f, 0f, 0f);
 		float look = ik.solvers.lookAt.IKPositionWeight;
 		Run(3f);
 		Assert.Same(this.scene.prefabs.cockroachSimulatorItems.humanWaypoints[0], path.target);
 		Assert.True(ik.solvers.lookAt.IKPositionWeight < look);
+		Assert.Empty(human.GetAbility<HumanAbility>().collidedAnimals);
 	}
 
 	[Fact]

@@ -118,6 +118,7 @@ public class ServiceTests : SceneTest
 		GameObject skin = new GameObject("Skin");
 		skin.SetActive(false);
 		skin.AddComponent<MeshRenderer>();
+		skin.AddComponent<Animator>();
 		Material m0 = new Material(), m2 = new Material();
 		CustomizeAbillity customize = Customize(new Customizable { changeMaterial = true, material = m0 }, new Customizable { changeModel = true, model = Engine.Prefab(skin) }, new Customizable { price = 5, changeMaterial = true, material = m2 });
 		PlayerPrefs.SetInt("Customizable_CustomizeAbillity_selected", 1);
@@ -130,6 +131,7 @@ public class ServiceTests : SceneTest
 		Assert.False(model);
 		Assert.Equal("Skin(Clone)", customize.startModel.name);
 		Assert.Same(this.player.transform, customize.startModel.transform.parent);
+		Assert.Same(customize.startModel.GetComponent<Animator>(), this.player.animator);
 		Assert.False(customize.BuyCustom(2));
 		this.scene.gameManager.AddMoney(5);
 		Assert.True(customize.BuyCustom(2));
