@@ -67,7 +67,8 @@ public class CustomizeAbillity : Ability
                     else
                     {
                         // The new instance takes startModel's pose, parent and scale and becomes
-                        // startModel, so a material change below applies to it; its Animator is the animal's.
+                        // startModel, so a material change below applies to it; its Animator is
+                        // the animal's.
                         GameObject model = Instantiate(customizable[selected].model, startModel.transform.position, startModel.transform.rotation);
                         model.transform.parent = startModel.transform.parent;
                         model.transform.localScale = startModel.transform.localScale;

@@ -115,8 +115,9 @@ public class HumanAbility : PassiveAbility
         Animal itemAnimal = item.GetComponent<Animal>();
         if(itemAnimal != null && !collidedAnimals.Contains(itemAnimal))
         {
-            // Any Animal not yet counted is accepted. An attack happens only inside the chase window with delay at
-            // or below 0, and only with a punching weapon, but the cooldown is added either way.
+            // Any Animal not yet counted is accepted. An attack happens only inside the chase window
+            // with delay at or below 0, and only with a punching weapon, but the cooldown is added
+            // either way.
             collidedAnimals.Add(itemAnimal);
             if(lastSeenTime + seenTimeDelay > Time.time && delay <= 0)
             {
