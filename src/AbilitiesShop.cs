@@ -70,9 +70,9 @@ public class AbilitiesShop : MonoBehaviour
 	private void OnEnable()
 	{
 		this.Initialize();
-		SkinsShop instance = SkinsShop.Instance;
-		this.selectedSkin = instance.selectedSkin;
-		this.skin = instance.skins[this.selectedSkin];
+		SkinsShop skinsShop = SkinsShop.Instance;
+		this.selectedSkin = skinsShop.selectedSkin;
+		this.skin = skinsShop.skins[this.selectedSkin];
 		this.LoadPlayerPrefs();
 		this.UpdateScreen();
 	}
@@ -106,8 +106,8 @@ public class AbilitiesShop : MonoBehaviour
 				upgradableAbility.Awake();
 			}
 			// A missing key reads as 0, so new skins start at the base level.
-			int @int = PlayerPrefs.GetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level");
-			upgradableAbility.ability.level = @int + deltaLevel;
+			int savedLevel = PlayerPrefs.GetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level");
+			upgradableAbility.ability.level = savedLevel + deltaLevel;
 			upgradableAbility.ability.UpdateLevel();
 		}
 		BuyableAbility[] array2 = this.buyableAbilities;
@@ -125,13 +125,13 @@ public class AbilitiesShop : MonoBehaviour
 
 	private void SavePlayerPrefs()
 	{
-		int num = (!this.baseUpgrade) ? 0 : this.skin.minValue;
+		int deltaLevel = (!this.baseUpgrade) ? 0 : this.skin.minValue;
 		UpgradableAbility[] array = this.upgradableAbilities;
 		for (int i = 0; i < array.Length; i++)
 		{
 			UpgradableAbility upgradableAbility = array[i];
 			// Subtracts the same offset LoadPlayerPrefs adds, so a round trip keeps the level.
-			PlayerPrefs.SetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level", upgradableAbility.ability.level - num);
+			PlayerPrefs.SetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level", upgradableAbility.ability.level - deltaLevel);
 		}
 		BuyableAbility[] array2 = this.buyableAbilities;
 		for (int j = 0; j < array2.Length; j++)

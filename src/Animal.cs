@@ -64,9 +64,9 @@ public class Animal : MonoBehaviour
 		
 		// Size is the sum of each renderer's bounds volume times its average local scale. For
 		// example, 1x2x1 bounds at unit scale add 2.
-		var bounds = GetComponentsInChildren<Renderer>();
+		var renderers = GetComponentsInChildren<Renderer>();
 		
-		foreach (Renderer r in bounds)
+		foreach (Renderer r in renderers)
 		{
 			Vector3 sizeV = r.bounds.size;
 			Vector3 scale = r.transform.localScale;

@@ -87,8 +87,8 @@ public class CustomizeAbillity : Ability
                 }
                 else
                 {
-                    Renderer[] renderer = startModel.GetComponentsInChildren<Renderer>();
-                    foreach(var r in renderer)
+                    Renderer[] renderers = startModel.GetComponentsInChildren<Renderer>();
+                    foreach(var r in renderers)
                     {
                         r.material = customizable[selected].material;
                     }

@@ -21,13 +21,13 @@ public class Endurance : StatAbility
 	public override void Act()
 	{
 		base.Act();
-		float num = this.regenRate;
-		float num2 = Mathf.Abs(this.moveAbility.moveDirection.y);
-		if (num2 > 0f)
+		float regen = this.regenRate;
+		float forwardInput = Mathf.Abs(this.moveAbility.moveDirection.y);
+		if (forwardInput > 0f)
 		{
-			num = 0f;
+			regen = 0f;
 		}
-		base.Value += num * base.refreshTime;
+		base.Value += regen * base.refreshTime;
 	}
 
 	protected override void OnLowValue()

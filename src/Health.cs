@@ -35,25 +35,25 @@ public class Health : StatAbility
 	{
 		this.animal.animator.SetBool("dead", false);
 		this.animal.animator.SetTrigger("die");
-		foreach (Ability current in this.animal.abilities)
+		foreach (Ability ability in this.animal.abilities)
 		{
-			current.RemoveDeactivator(this);
+			ability.RemoveDeactivator(this);
 		}
 		this.animal.rb.constraints = RigidbodyConstraints.FreezeRotation;
-		WallMoveAbility ability = base.GetAbility<WallMoveAbility>();
-		if (ability != null)
+		WallMoveAbility wallMoveAbility = base.GetAbility<WallMoveAbility>();
+		if (wallMoveAbility != null)
 		{
-			ability.FallOff();
+			wallMoveAbility.FallOff();
 		}
-		Satiety ability2 = base.GetAbility<Satiety>();
-		if (ability2 != null)
+		Satiety satiety = base.GetAbility<Satiety>();
+		if (satiety != null)
 		{
-			ability2.Value = ability2.maxValue;
+			satiety.Value = satiety.maxValue;
 		}
-		Endurance ability3 = base.GetAbility<Endurance>();
-		if (ability3 != null)
+		Endurance endurance = base.GetAbility<Endurance>();
+		if (endurance != null)
 		{
-			ability3.Value = ability3.maxValue;
+			endurance.Value = endurance.maxValue;
 		}
 		UIController.Instance.damageFader.color = new Color(1f, 0f, 0f, 0f);
 		// The ray starts just above the feet and reaches 10 units down; if nothing is hit the
@@ -128,9 +128,9 @@ public class Health : StatAbility
 		this.KsotylChangeMusicOnDeath.clip = this.killed;
 		this.KsotylChangeMusicOnDeath.Play();
 		// Each ability is deactivated with this Health as the key, which Resurrect removes.
-		foreach (Ability current in this.animal.abilities)
+		foreach (Ability ability in this.animal.abilities)
 		{
-			current.AddDeactivator(this);
+			ability.AddDeactivator(this);
 		}
 		this.animal.rb.constraints = RigidbodyConstraints.None;
 		this.animal.rb.useGravity = true;
@@ -139,23 +139,23 @@ public class Health : StatAbility
 			LANRIDOR.GameManager.Instance.DelayedLose();
 			return;
 		}
-		AllyAbility ability = base.GetAbility<AllyAbility>();
-		if (ability != null)
+		AllyAbility allyAbility = base.GetAbility<AllyAbility>();
+		if (allyAbility != null)
 		{
-			ChildAbility ability2 = base.GetAbility<ChildAbility>();
-			if (ability2 != null)
+			ChildAbility childAbility = base.GetAbility<ChildAbility>();
+			if (childAbility != null)
 			{
-				ability2.parent.childsCount--;
-				ability2.parent.RemoveDeactivator(ability2);
+				childAbility.parent.childsCount--;
+				childAbility.parent.RemoveDeactivator(childAbility);
 				// The reduced counts are stored at once so they persist even if the run ends.
-				PlayerPrefs.SetInt("childsCount", ability2.parent.childsCount);
+				PlayerPrefs.SetInt("childsCount", childAbility.parent.childsCount);
 			}
-			if (ability.isAlly)
+			if (allyAbility.isAlly)
 			{
-				GetAllysAbility ability3 = Player.Instance.GetAbility<GetAllysAbility>();
-				ability3.allies.Remove(ability);
-				ability3.alliesCount--;
-				PlayerPrefs.SetInt("alliesCount", ability3.alliesCount);
+				GetAllysAbility playerAllies = Player.Instance.GetAbility<GetAllysAbility>();
+				playerAllies.allies.Remove(allyAbility);
+				playerAllies.alliesCount--;
+				PlayerPrefs.SetInt("alliesCount", playerAllies.alliesCount);
 			}
 		}
 	}

@@ -93,8 +93,8 @@ public class MoveAbility : PassiveAbility
 	{
 		// Unless acceptVelocity is set, the forward parameter eases to 0 when measured speed is at
 		// most 0.1, so a blocked animal does not play its walk.
-		float num = Mathf.Lerp(this.animal.animator.GetFloat("moveForward"), this.moveDirection.y * this.speedMultiplyer * ((this.velocity <= 0.1f && !this.acceptVelocity) ? 0f : 1f), Time.deltaTime * 12f);
-		this.animal.animator.SetFloat("moveForward", num);
+		float moveForward = Mathf.Lerp(this.animal.animator.GetFloat("moveForward"), this.moveDirection.y * this.speedMultiplyer * ((this.velocity <= 0.1f && !this.acceptVelocity) ? 0f : 1f), Time.deltaTime * 12f);
+		this.animal.animator.SetFloat("moveForward", moveForward);
 		this.animal.animator.SetFloat("rotate", this.moveDirection.x);
 	}
 }

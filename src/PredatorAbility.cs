@@ -29,13 +29,13 @@ public class PredatorAbility : PassiveAbility
 	{
 		base.Act();
 		// Living targets are polled here because they may die after entering the trigger.
-		foreach (Health current in this.itemsToCheck)
+		foreach (Health health in this.itemsToCheck)
 		{
-			if (current != null)
+			if (health != null)
 			{
-				if (current.Value == 0f)
+				if (health.Value == 0f)
 				{
-					Animal animal = current.animal;
+					Animal animal = health.animal;
 					animal.tag = "food";
 					this.eatAbility.food = Food.Check(animal.gameObject);
 					this.eatAbility.CheckItem(animal.gameObject);
@@ -49,7 +49,7 @@ public class PredatorAbility : PassiveAbility
 			{
 				// Removing inside foreach would invalidate the enumerator, so the loop stops at
 				// once; remaining entries are checked on a later Act.
-				this.itemsToCheck.Remove(current);
+				this.itemsToCheck.Remove(health);
 				break;
 			}
 		}
@@ -57,23 +57,23 @@ public class PredatorAbility : PassiveAbility
 
 	public override bool CheckItem(GameObject item)
 	{
-		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
+		Animal prey = item.GetComponentInChildren<Animal>(true);
 		// Same-side animals are never prey.
-		if (componentInChildren != null && componentInChildren.side != this.animal.side)
+		if (prey != null && prey.side != this.animal.side)
 		{
-			Health ability = componentInChildren.GetAbility<Health>();
-			if (ability != null)
+			Health health = prey.GetAbility<Health>();
+			if (health != null)
 			{
-				if (ability.Value == 0f)
+				if (health.Value == 0f)
 				{
-					componentInChildren.tag = "food";
+					prey.tag = "food";
 					this.eatAbility.food = Food.Check(item);
 					this.eatAbility.CheckItem(item);
 					return true;
 				}
 				// A living target is remembered so the Act loop can turn it into food when it
 				// dies.
-				this.itemsToCheck.Add(ability);
+				this.itemsToCheck.Add(health);
 			}
 		}
 		return false;
@@ -82,10 +82,10 @@ public class PredatorAbility : PassiveAbility
 	public override void UncheckItem(GameObject item)
 	{
 		base.UncheckItem(item);
-		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
-		if (componentInChildren != null)
+		Animal prey = item.GetComponentInChildren<Animal>(true);
+		if (prey != null)
 		{
-			this.itemsToCheck.Remove(componentInChildren.GetAbility<Health>());
+			this.itemsToCheck.Remove(prey.GetAbility<Health>());
 		}
 		if (this.eatAbility.RemoveActivator(item))
 		{

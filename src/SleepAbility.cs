@@ -94,9 +94,9 @@ public class SleepAbility : ActiveAbility
 		UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1f);
 		this.sleepiness.Regen(sleepinnessRegen);
 		this.health.Value = this.health.maxValue;
-		foreach (Ability ability2 in this.disabledAbilities)
+		foreach (Ability ability in this.disabledAbilities)
 		{
-			ability2.gameObject.SetActive(true);
+			ability.gameObject.SetActive(true);
 		}
 		base.RemoveActivator(this);
 		yield break;

@@ -41,24 +41,24 @@ public class SuperAttackAbility : ActiveAbility
 			this.endurance.Value -= this.enduranceCost;
 			this.animal.animator.SetTrigger("specialAttack");
 			// A destroyed collider entry is skipped.
-			foreach (GameObject current in this.triggerCollider.collidedObjects)
+			foreach (GameObject item in this.triggerCollider.collidedObjects)
 			{
-				if (current == null)
+				if (item == null)
 				{
 					continue;
 				}
-				Animal component = current.GetComponent<Animal>();
-				if (component != null && component.side != this.animal.side)
+				Animal enemy = item.GetComponent<Animal>();
+				if (enemy != null && enemy.side != this.animal.side)
 				{
-					Health ability = component.GetAbility<Health>();
-					if (ability != null)
+					Health health = enemy.GetAbility<Health>();
+					if (health != null)
 					{
 						// Damage is 2.5x base attack plus 0.5 per level, e.g. 10 base at level 2
 						// gives 26.
-						ability.ApplyDamage(this.attackAbility.damage * 2.5f + (float)this.level * 0.5f, true);
+						health.ApplyDamage(this.attackAbility.damage * 2.5f + (float)this.level * 0.5f, true);
 						if (this.playerAbility)
 						{
-							this.attackAbility.ShowEnemyHealth(ability.Value / ability.maxValue);
+							this.attackAbility.ShowEnemyHealth(health.Value / health.maxValue);
 						}
 					}
 				}

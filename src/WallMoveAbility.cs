@@ -79,11 +79,11 @@ public class WallMoveAbility : MoveAbility
 		Ray sideWallRay = new Ray(transform.position, transform.up * -1);
 		// With raycastLength at 1 or more this loop never runs and only the sphere cast below is
 		// tried.
-		for (float ray = raycastLength; ray < 1 && sideWallRayhit.collider == null; ray += animalRadius * 4)
+		for (float rayLength = raycastLength; rayLength < 1 && sideWallRayhit.collider == null; rayLength += animalRadius * 4)
 		{
 			// Sweeps from straight down (xAngle 1) towards straight back (xAngle 0) in 0.2 steps,
 			// e.g. 0.6 gives 0.6 down plus 0.4 back.
-			for (float xAngle = 1.0f; !Physics.Raycast(sideWallRay, out sideWallRayhit, ray, raycastMask) && xAngle >= 0.0f; xAngle -= 0.2f)
+			for (float xAngle = 1.0f; !Physics.Raycast(sideWallRay, out sideWallRayhit, rayLength, raycastMask) && xAngle >= 0.0f; xAngle -= 0.2f)
 			{
 				Debug.DrawRay(sideWallRay.origin, sideWallRay.direction);
 				sideWallRay.direction = transform.up * -xAngle + transform.forward * (-direction * (1 - xAngle));
@@ -106,8 +106,8 @@ public class WallMoveAbility : MoveAbility
 		// instead of snapping.
 		Vector3 newUpDirection = Vector3.Lerp(animal.transform.up, raycastHit.normal, Time.deltaTime * 8);
 		// Cross(right, normal) is a forward direction lying in the hit surface.
-		Vector3 newForwardDiretion = Vector3.Lerp(transform.forward, Vector3.Cross(transform.right, raycastHit.normal), Time.deltaTime * 12);
-		animal.transform.LookAt(animal.transform.position + newForwardDiretion, newUpDirection);
+		Vector3 newForwardDirection = Vector3.Lerp(transform.forward, Vector3.Cross(transform.right, raycastHit.normal), Time.deltaTime * 12);
+		animal.transform.LookAt(animal.transform.position + newForwardDirection, newUpDirection);
 
 		// Pulls the body toward the surface when it is farther away than animalRadius.
 		if (raycastHit.distance > animalRadius)
