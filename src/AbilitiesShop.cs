@@ -58,10 +58,8 @@ public class AbilitiesShop : MonoBehaviour
 	{
 		// Rebuilt on every enable so entries gain their ability from the Player.
 		this.upgradableAbilities = base.GetComponentsInChildren<UpgradableAbility>(true);
-		UpgradableAbility[] array = this.upgradableAbilities;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UpgradableAbility upgradableAbility in this.upgradableAbilities)
 		{
-			UpgradableAbility upgradableAbility = array[i];
 			upgradableAbility.Awake();
 			upgradableAbility.bar.Initialize();
 		}
@@ -97,10 +95,8 @@ public class AbilitiesShop : MonoBehaviour
 		// With baseUpgrade levels are stored relative to the skin's minValue, e.g. saved 2 with
 		// minValue 3 loads as level 5.
 		int deltaLevel = (!this.baseUpgrade) ? 0 : this.skin.minValue;
-		UpgradableAbility[] array = this.upgradableAbilities;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UpgradableAbility upgradableAbility in this.upgradableAbilities)
 		{
-			UpgradableAbility upgradableAbility = array[i];
 			if (upgradableAbility.ability == null)
 			{
 				upgradableAbility.Awake();
@@ -110,10 +106,8 @@ public class AbilitiesShop : MonoBehaviour
 			upgradableAbility.ability.level = savedLevel + deltaLevel;
 			upgradableAbility.ability.UpdateLevel();
 		}
-		BuyableAbility[] array2 = this.buyableAbilities;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (BuyableAbility buyableAbility in this.buyableAbilities)
 		{
-			BuyableAbility buyableAbility = array2[j];
 			buyableAbility.bought = (PlayerPrefs.GetInt(this.AbilityName(buyableAbility.ability, this.selectedSkin) + "_bought") != 0);
 			if (!buyableAbility.bought)
 			{
@@ -126,17 +120,13 @@ public class AbilitiesShop : MonoBehaviour
 	private void SavePlayerPrefs()
 	{
 		int deltaLevel = (!this.baseUpgrade) ? 0 : this.skin.minValue;
-		UpgradableAbility[] array = this.upgradableAbilities;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UpgradableAbility upgradableAbility in this.upgradableAbilities)
 		{
-			UpgradableAbility upgradableAbility = array[i];
 			// Subtracts the same offset LoadPlayerPrefs adds, so a round trip keeps the level.
 			PlayerPrefs.SetInt(this.AbilityName(upgradableAbility.ability, this.selectedSkin) + "_level", upgradableAbility.ability.level - deltaLevel);
 		}
-		BuyableAbility[] array2 = this.buyableAbilities;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (BuyableAbility buyableAbility in this.buyableAbilities)
 		{
-			BuyableAbility buyableAbility = array2[j];
 			PlayerPrefs.SetInt(this.AbilityName(buyableAbility.ability, this.selectedSkin) + "_bought", (!buyableAbility.bought) ? 0 : 1);
 		}
 	}
@@ -163,14 +153,7 @@ public class AbilitiesShop : MonoBehaviour
 				}
 				this.SavePlayerPrefs();
 				GBNHZshow.Instance.Show("upgrade");
-				LANRIDORFlurry.Instance.pSetEventStr(string.Concat(new object[]
-				{
-					"Upgraded ",
-					ability.GetType().FullName,
-					" ability to ",
-					ability.level,
-					" level"
-				}));
+				LANRIDORFlurry.Instance.pSetEventStr("Upgraded " + ability.GetType().FullName + " ability to " + ability.level + " level");
 			}
 			else
 			{
@@ -187,10 +170,8 @@ public class AbilitiesShop : MonoBehaviour
 
 	private void UpdateScreen()
 	{
-		UpgradableAbility[] array = this.upgradableAbilities;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UpgradableAbility upgradableAbility in this.upgradableAbilities)
 		{
-			UpgradableAbility upgradableAbility = array[i];
 			Ability ability = upgradableAbility.ability;
 			upgradableAbility.bar.Fill = ability.level;
 			// The cap shown is the price-list length without baseUpgrade and the skin maximum with

@@ -29,7 +29,7 @@ public class Bot : Animal
 		if (GetAbility<AllyAbility>())
 		{
 			GameObject mapMark = GamePrefabs.Instance.mapMark;
-			this.mapMark = Instantiate(mapMark, transform.position, mapMark.transform.rotation) as GameObject;
+			this.mapMark = Instantiate(mapMark, transform.position, mapMark.transform.rotation);
 			this.mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
 
 			Renderer r = this.mapMark.GetComponentInChildren<Renderer>();
@@ -49,7 +49,7 @@ public class Bot : Animal
 		else if (GetAbility<BossAbility>())
 		{
 			GameObject mapMark = GamePrefabs.Instance.mapMark;
-			this.mapMark = Instantiate(mapMark, transform.position, mapMark.transform.rotation) as GameObject;
+			this.mapMark = Instantiate(mapMark, transform.position, mapMark.transform.rotation);
 			this.mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
 
 			Renderer r = this.mapMark.GetComponentInChildren<Renderer>();

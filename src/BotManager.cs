@@ -73,7 +73,7 @@ public class BotManager : MonoBehaviour
 		// frame.
 		for (int i = 0; i < maxBots - bots.Count; i++)
 		{
-			GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity) as GameObject;
+			GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity);
 			bot.transform.parent = botContainer;
 		}
 	}

@@ -27,7 +27,7 @@ public class CockroachEgg : MonoBehaviour
 
 	void SpawnCockroach()
 	{
-		GameObject newCockroach = Instantiate(GamePrefabs.Instance.allys.RandomItem(), transform.position, transform.rotation) as GameObject;
+		GameObject newCockroach = Instantiate(GamePrefabs.Instance.allys.RandomItem(), transform.position, transform.rotation);
 		// The egg lingers 0.5 s after hatching.
 		Destroy(gameObject, 0.5f);
 		// Each hatch pays 40 and advances the grow mission by one.

@@ -83,7 +83,7 @@ public class Health : StatAbility
 				// A player hit by an attack has a 10% chance to kill one random ally outright.
 				if (isAttack && UnityEngine.Random.value < 0.1f)
 				{
-					AllyAbility allyAbility = this.getAllysAbility.allies.RandomItem<AllyAbility>();
+					AllyAbility allyAbility = this.getAllysAbility.allies.RandomItem();
 					if (allyAbility != null)
 					{
 						allyAbility.GetAbility<Health>().ApplyDamage(9999f, true);

@@ -95,10 +95,8 @@ public class SkinsShop : MonoBehaviour
 		{
 			this.selectedSkin = index;
 			this.customize.SetCustom(this.selectedSkin);
-			Image[] array = this.pushSelectedSkinImages;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Image image in this.pushSelectedSkinImages)
 			{
-				Image image = array[i];
 				image.sprite = this.skins[this.selectedSkin].sprite;
 			}
 		}
@@ -108,11 +106,9 @@ public class SkinsShop : MonoBehaviour
 			this.skinsItems[index].priceText.gameObject.SetActive(false);
 			this.selectedSkin = index;
 			this.customize.SetCustom(this.selectedSkin);
-			Image[] array2 = this.pushSelectedSkinImages;
-			for (int j = 0; j < array2.Length; j++)
+			foreach (Image image in this.pushSelectedSkinImages)
 			{
-				Image image2 = array2[j];
-				image2.sprite = this.skins[this.selectedSkin].sprite;
+				image.sprite = this.skins[this.selectedSkin].sprite;
 			}
 			// Once bought the recursive call takes the owned branch, so it ends after one level.
 			this.SelectSkin(index);
@@ -123,10 +119,8 @@ public class SkinsShop : MonoBehaviour
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tried to buy " + this.skins[index].name + " skin");
 		}
-		SkinShopItem[] array3 = this.skinsItems;
-		for (int k = 0; k < array3.Length; k++)
+		foreach (SkinShopItem skinShopItem in this.skinsItems)
 		{
-			SkinShopItem skinShopItem = array3[k];
 			// Labels are reset and only the requested index marked, even when the purchase failed.
 			skinShopItem.stateText.text = "Select";
 		}

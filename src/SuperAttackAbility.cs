@@ -55,7 +55,7 @@ public class SuperAttackAbility : ActiveAbility
 					{
 						// Damage is 2.5x base attack plus 0.5 per level, e.g. 10 base at level 2
 						// gives 26.
-						health.ApplyDamage(this.attackAbility.damage * 2.5f + (float)this.level * 0.5f, true);
+						health.ApplyDamage(this.attackAbility.damage * 2.5f + this.level * 0.5f, true);
 						if (this.playerAbility)
 						{
 							this.attackAbility.ShowEnemyHealth(health.Value / health.maxValue);
