@@ -86,8 +86,7 @@ public class AbilitiesShop : MonoBehaviour
 	{
 		// Keys are per ability type and selected skin, so each skin keeps its own upgrades and
 		// purchases.
-		string result = "Ability_" + ability.GetType().FullName + "_skin" + this.selectedSkin;
-		return result;
+		return "Ability_" + ability.GetType().FullName + "_skin" + this.selectedSkin;
 	}
 
 	private void LoadPlayerPrefs()

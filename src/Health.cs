@@ -175,6 +175,5 @@ public class Health : StatAbility
 		}
 		fadeColor.a = 0f;
 		UIController.Instance.damageFader.color = fadeColor;
-		yield break;
 	}
 }

@@ -99,6 +99,5 @@ public class SleepAbility : ActiveAbility
 			ability.gameObject.SetActive(true);
 		}
 		base.RemoveActivator(this);
-		yield break;
 	}
 }

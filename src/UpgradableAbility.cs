@@ -31,14 +31,14 @@ public class UpgradableAbility : MonoBehaviour
 
 	public void Awake()
 	{
-		foreach (Ability current in Player.Instance.abilities)
+		foreach (Ability candidate in Player.Instance.abilities)
 		{
-			string fullName = current.GetType().FullName;
+			string fullName = candidate.GetType().FullName;
 			// The first ability of that exact type wins; without a match ability keeps its
 			// previous value.
 			if (string.Equals(fullName, this.abilityTypeName))
 			{
-				this.ability = current;
+				this.ability = candidate;
 				break;
 			}
 		}
